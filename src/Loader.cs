@@ -8,4 +8,10 @@ public class Loader : MonoBehaviour {
     /// </summary>
     public GameObject gameManager;
     public GameObject soundManager;
+
+    void Awake()
+    {
+        Instantiate(gameManager);
+        Instantiate(soundManager);
+    }
 }
