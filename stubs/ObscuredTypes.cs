@@ -49,7 +49,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
         public static implicit operator long(ObscuredLong value) { return Encrypt(value.hiddenValue, value.key); }
-        public static ObscuredLong operator ++(ObscuredLong value) { return (long)value + 1; }
 
         public override string ToString() { return ((long)this).ToString(); }
         public string ToString(string format) { return ((long)this).ToString(format); }

@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public string name;
         public string tag = "Untagged";
-        public bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
 
         public GameObject(string name) : this(name, true)
@@ -364,8 +364,6 @@ namespace UnityEngine
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString() { return $"({x:F2}, {y:F2})"; }
     }
 
     public struct Vector3
@@ -392,8 +390,6 @@ namespace UnityEngine
             float step = maxDistanceDelta / distance;
             return new Vector3(current.x + dx * step, current.y + dy * step, current.z + dz * step);
         }
-
-        public override string ToString() { return $"({x:F2}, {y:F2}, {z:F2})"; }
     }
 
     public record struct Color(float r, float g, float b, float a)
@@ -449,12 +445,13 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
+        /// <summary>
+        /// A sprite showing the texture; the rectangle and pivot only matter for drawing.
+        /// </summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { texture = texture };
         }
     }
 
