@@ -38,6 +38,14 @@ namespace UnityEngine
                 Destroy(child.gameObject);
         }
 
+        /// <summary>
+        /// Frees an asset such as a texture; here it holds nothing outside managed memory, so
+        /// there is nothing more to release.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Component
         {
             return EngineHost.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
@@ -172,9 +180,19 @@ namespace UnityEngine
         /// null on the next frame, after WaitForSeconds once that time has passed, after a WWW
         /// once it is done.
         /// </summary>
-        public void StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
-            EngineHost.Resume(new EngineHost.Routine { owner = this, steps = routine });
+            var r = new EngineHost.Routine { owner = this, steps = routine };
+            EngineHost.Resume(r);
+            return r;
+        }
+
+        /// <summary>
+        /// Stops a routine that StartCoroutine began: it is not resumed again.
+        /// </summary>
+        public void StopCoroutine(Coroutine routine)
+        {
+            EngineHost.routines.Remove((EngineHost.Routine)routine);
         }
 
         /// <summary>
@@ -190,11 +208,18 @@ namespace UnityEngine
     }
 
     /// <summary>
+    /// A running coroutine, as StartCoroutine hands it back.
+    /// </summary>
+    public class Coroutine
+    {
+    }
+
+    /// <summary>
     /// The host's part of the engine: the scene, prefabs that are not in it, and the frames.
     /// </summary>
     public static class EngineHost
     {
-        internal class Routine
+        internal class Routine : Coroutine
         {
             public MonoBehaviour owner;
             public IEnumerator steps;
@@ -248,8 +273,7 @@ namespace UnityEngine
 
             foreach (Routine r in routines.ToList())
             {
-                routines.Remove(r);
-                if (r.owner.gameObject.destroyed)
+                if (!routines.Remove(r) || r.owner.gameObject.destroyed)
                     continue;
                 if (!r.ready())
                     routines.Add(r);
@@ -537,9 +561,9 @@ namespace UnityEngine
 
     /// <summary>
     /// An HTTP GET started at once. error is null on success and the message on failure; texture
-    /// decodes the body.
+    /// decodes the body; Dispose lets the body go.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly Task task;
         private byte[] bytes;
@@ -584,6 +608,11 @@ namespace UnityEngine
                 }
                 return result;
             }
+        }
+
+        public void Dispose()
+        {
+            bytes = null;
         }
     }
 }
