@@ -84,8 +84,9 @@ public class PlayerManagerMP : MonoBehaviour
     private int maxChat = 13;
     private List<string> chatHistory = new List<string>();
     private long curViewPid = 0;
-    private bool isRecallEmo = false;
-    private bool isWaitingHideEmo = false;
+    private Dictionary<int, Coroutine> hideResultTimers = new Dictionary<int, Coroutine>();
+    private Dictionary<int, Coroutine> hideChatTimers = new Dictionary<int, Coroutine>();
+    private Dictionary<int, Coroutine> hideEmoTimers = new Dictionary<int, Coroutine>();
 
 
     public void Init()
@@ -232,7 +233,7 @@ public class PlayerManagerMP : MonoBehaviour
         players[idx].spData = pData;
 
         // fbId must be non-null. The seat keeps sampleImage until the download finishes, and the
-        // seat is looked up again by slotId at that point.
+        // picture goes on it only if this player still sits there then.
         if (!players[idx].spData.fbId.Equals(string.Empty))
         {
             StartCoroutine(GetFBProfileImage(players[idx].spData.fbId, slotId));
@@ -343,8 +344,9 @@ public class PlayerManagerMP : MonoBehaviour
 
         players[idx].txtProfit.gameObject.SetActive(true);
 
-        // Each result starts its own 4-second timer, and nothing cancels earlier ones.
-        StartCoroutine(HideResult(sid, 4.0f));
+        // Each result restarts the seat's 4-second timer.
+        if (hideResultTimers.ContainsKey(sid)) StopCoroutine(hideResultTimers[sid]);
+        hideResultTimers[sid] = StartCoroutine(HideResult(sid, 4.0f));
     }
 
     IEnumerator HideResult(int sid, float delayTime)
@@ -474,10 +476,12 @@ public class PlayerManagerMP : MonoBehaviour
         // only on success.
         btnSendFriendRequest.gameObject.SetActive(false);
 
-        CombuManager.localUser.AddContact(curViewPid.ToString(), eContactType.Request, (bool success, string error) => {
+        // The id is taken now, as another profile may be open by the time the server answers.
+        string reqPid = curViewPid.ToString();
+        CombuManager.localUser.AddContact(reqPid, eContactType.Request, (bool success, string error) => {
             if (success)
             {
-                ApplicationModelMP.sendFriendRequestIds.Add(curViewPid.ToString());
+                ApplicationModelMP.sendFriendRequestIds.Add(reqPid);
             }
         });
     }
@@ -508,19 +512,21 @@ public class PlayerManagerMP : MonoBehaviour
     //-------------------------[ @Coroutine ]------------------------
     public IEnumerator GetFBProfileImage(string pFbId, int sid)
     {
-        // Fetches the public profile picture for pFbId. On a WWW error the seat keeps the sprite
-        // it already has.
+        // Fetches the public profile picture for pFbId. On a WWW error, or once another player
+        // sits there, the seat keeps the sprite it already has.
         string fbImageUrl = "http://graph.facebook.com/" + pFbId + "/picture?type=large";
         WWW www = new WWW(fbImageUrl);
         yield return www;
 
-        if (www.error == null)
+        PlayerMP seated = players[FindPlayerSlotIndexById(sid)].spData;
+        if (www.error == null && seated != null && seated.fbId == pFbId)
         {
             Texture2D texture = www.texture;
 
             // The picture is forced to 200x200, so non-square images are stretched.
             int newSize = 200;
             Texture2D resizedTexture = ScaleTexture(texture, newSize, newSize);
+            Destroy(texture);
 
             Rect rec = new Rect(0, 0, resizedTexture.width, resizedTexture.height);
             Vector2 pivot = new Vector2(0.5f, 0.5f);
@@ -529,6 +535,7 @@ public class PlayerManagerMP : MonoBehaviour
 
             UpdateImageAvatar(sid, newSprite);
         }
+        www.Dispose();
     }
     //---------------------------------------------------------------
 
@@ -595,8 +602,9 @@ public class PlayerManagerMP : MonoBehaviour
 
         UpdateChatHistoryUI();
 
-        // Each call starts its own 5-second timer, and nothing cancels earlier ones.
-        StartCoroutine(HideChatMessage(sid, 5.0f));
+        // Each call restarts the seat's 5-second timer.
+        if (hideChatTimers.ContainsKey(sid)) StopCoroutine(hideChatTimers[sid]);
+        hideChatTimers[sid] = StartCoroutine(HideChatMessage(sid, 5.0f));
     }
 
     IEnumerator HideChatMessage(int sid, float delayTime)
@@ -634,13 +642,9 @@ public class PlayerManagerMP : MonoBehaviour
         players[idx].imgEmotion.GetComponent<SpriteRenderer>().sprite = emotions[eid];
         players[idx].imgEmotion.SetActive(true);
 
-        //check wait hide emo
-        if (isWaitingHideEmo)
-        {
-            isRecallEmo = true;
-        }
-
-        StartCoroutine(HideEmotion(sid, 2.0f));
+        //restart the seat's hide timer
+        if (hideEmoTimers.ContainsKey(sid)) StopCoroutine(hideEmoTimers[sid]);
+        hideEmoTimers[sid] = StartCoroutine(HideEmotion(sid, 2.0f));
     }
 
     public void ShowWordart(int sid, int wid)
@@ -649,36 +653,20 @@ public class PlayerManagerMP : MonoBehaviour
         players[idx].imgEmotion.GetComponent<SpriteRenderer>().sprite = wordarts[wid];
         players[idx].imgEmotion.SetActive(true);
 
-        //check wait hide emo
-        if (isWaitingHideEmo)
-        {
-            isRecallEmo = true;
-        }
-
-        StartCoroutine(HideEmotion(sid, 2.0f));
+        //restart the seat's hide timer
+        if (hideEmoTimers.ContainsKey(sid)) StopCoroutine(hideEmoTimers[sid]);
+        hideEmoTimers[sid] = StartCoroutine(HideEmotion(sid, 2.0f));
     }
 
     /// <summary>
-    /// Shows and hides are matched through two flags that all seats share. If ShowEmotion or
-    /// ShowWordart runs during the wait, this coroutine does not hide; it clears the flag and waits
-    /// another full delayTime. Example: shown at 0 s and again at 1.5 s. The first timer restarts
-    /// at 2 s, the second hides at 3.5 s, and the restarted one finishes at 4 s.
+    /// Each seat has one hide timer, which ShowEmotion and ShowWordart restart. Example: shown at
+    /// 0 s and again at 1.5 s, the seat's picture hides at 3.5 s, whatever other seats show.
     /// </summary>
     IEnumerator HideEmotion(int sid, float delayTime)
     {
-        isWaitingHideEmo = true;
         yield return new WaitForSeconds(delayTime);
-        isWaitingHideEmo = false;
-        if (!isRecallEmo)
-        {
-            int idx = FindPlayerSlotIndexById(sid);
-            players[idx].imgEmotion.SetActive(false);
-        }
-        else
-        {
-            isRecallEmo = false;
-            StartCoroutine(HideEmotion(sid, delayTime));
-        }
+        int idx = FindPlayerSlotIndexById(sid);
+        players[idx].imgEmotion.SetActive(false);
     }
 }
 
