@@ -23,12 +23,12 @@ public class BoardManagerMP : MonoBehaviour
         /// Chips the local player has placed on this field; AddChipsToChannel and
         /// RemoveChipsFromChannel move it, and ClearChipsFromChannel sets it back to zero.
         /// </summary>
-        public ObscuredInt pChips = (ObscuredInt)0;
+        public ObscuredInt pChips = 0;
         /// <summary>
         /// Chips from every player at the table on this field, kept apart from pChips so the board
         /// can show both totals.
         /// </summary>
-        public ObscuredInt pChipsAll = (ObscuredInt)0;
+        public ObscuredInt pChipsAll = 0;
         public GameObject imageChips;
         public TextMesh textChips;
         public TextMesh textChipsAll;
@@ -49,10 +49,10 @@ public class BoardManagerMP : MonoBehaviour
             channelObj = obj;
             imageChips = img;
             textChips = txt;
-            pChips = (ObscuredInt)0;
+            pChips = 0;
             textChipsAll = txtAll;
-            pChipsAll = (ObscuredInt)0;
-            xMultiply = (ObscuredInt)multiply;
+            pChipsAll = 0;
+            xMultiply = multiply;
             isCorrect = false;
         }
 
@@ -60,13 +60,13 @@ public class BoardManagerMP : MonoBehaviour
 
     public ChannelBoard[] channelBoard;
     public MyDice[] allDice;
-    ObscuredInt countD1 = (ObscuredInt)0;
-    ObscuredInt countD2 = (ObscuredInt)0;
-    ObscuredInt countD3 = (ObscuredInt)0;
-    ObscuredInt countD4 = (ObscuredInt)0;
-    ObscuredInt countD5 = (ObscuredInt)0;
-    ObscuredInt countD6 = (ObscuredInt)0;
-    ObscuredInt sumPoints = (ObscuredInt)0;
+    ObscuredInt countD1 = 0;
+    ObscuredInt countD2 = 0;
+    ObscuredInt countD3 = 0;
+    ObscuredInt countD4 = 0;
+    ObscuredInt countD5 = 0;
+    ObscuredInt countD6 = 0;
+    ObscuredInt sumPoints = 0;
 
     /// <summary>
     /// Read from DataManager once when the component is created; later changes to DataManager do
@@ -78,7 +78,7 @@ public class BoardManagerMP : MonoBehaviour
     /// Sum that counts as neither low nor high in CheckResultCallText, and gets the hilo text in
     /// CalculateResult when it falls between the low and high limits.
     /// </summary>
-    ObscuredInt hiloPoint = (ObscuredInt)11;
+    ObscuredInt hiloPoint = 11;
     ObscuredInt cutTos3Out2 = DataManager.cutTos3Out2;
 
     public string resultText;
@@ -98,15 +98,15 @@ public class BoardManagerMP : MonoBehaviour
 
     public GameObject ChipMoveGO;
 
-    public ObscuredInt allPayChips = (ObscuredInt)0;
-    public ObscuredInt winChips = (ObscuredInt)0;
-    public ObscuredInt profitChips = (ObscuredInt)0;
-    public ObscuredInt correctChips = (ObscuredInt)0;
-    public ObscuredInt wrongChips = (ObscuredInt)0;
+    public ObscuredInt allPayChips = 0;
+    public ObscuredInt winChips = 0;
+    public ObscuredInt profitChips = 0;
+    public ObscuredInt correctChips = 0;
+    public ObscuredInt wrongChips = 0;
 
-    public ObscuredInt winChipsAll = (ObscuredInt)0;
-    public ObscuredInt allPayChipsAll = (ObscuredInt)0;
-    public ObscuredInt profitChipsAll = (ObscuredInt)0;
+    public ObscuredInt winChipsAll = 0;
+    public ObscuredInt allPayChipsAll = 0;
+    public ObscuredInt profitChipsAll = 0;
 
     /// <summary>
     /// Placeholder text put back on both labels when the board is cleared.
@@ -187,7 +187,7 @@ public class BoardManagerMP : MonoBehaviour
     {
         int chIdx = findChannelIndexById(cId);
         // Read before adding, so the branch below can tell a first bet from a top-up.
-        int xChips = (int)channelBoard[chIdx].pChips;
+        int xChips = channelBoard[chIdx].pChips;
 
         // Display the chip effect
         PayChipEffect(cId, amount, GameManagerMP.instance.playerScript.ownPlayerSlot.id);
@@ -195,7 +195,7 @@ public class BoardManagerMP : MonoBehaviour
         // Update Text
         if (xChips <= 0)
         {
-            xChips = (int)(channelBoard[chIdx].pChips += amount);
+            xChips = channelBoard[chIdx].pChips += amount;
             // Set enable
             channelBoard[chIdx].textChips.gameObject.SetActive(true);
             // Update Text
@@ -203,7 +203,7 @@ public class BoardManagerMP : MonoBehaviour
         }
         else
         {
-            xChips = (int)(channelBoard[chIdx].pChips += amount);
+            xChips = channelBoard[chIdx].pChips += amount;
             // Update Text
             channelBoard[chIdx].textChips.text = GetBoardStringFormat(xChips);
         }
@@ -221,14 +221,14 @@ public class BoardManagerMP : MonoBehaviour
             channelBoard[i].channelObj.SetActive(false);
 
             // Local players
-            channelBoard[i].pChips = (ObscuredInt)0;
+            channelBoard[i].pChips = 0;
             // Text set
             channelBoard[i].textChips.text = defChannelChip;
             // Set disable
             channelBoard[i].textChips.gameObject.SetActive(false);
 
             // All players
-            channelBoard[i].pChipsAll = (ObscuredInt)0;
+            channelBoard[i].pChipsAll = 0;
             // Text set
             channelBoard[i].textChipsAll.text = defChannelChip;
 
@@ -256,10 +256,10 @@ public class BoardManagerMP : MonoBehaviour
     public void RemoveChipsFromChannel(int cid, int chips)
     {
         int chIdx = findChannelIndexById(cid);
-        int xChips = (int)channelBoard[chIdx].pChips;
+        int xChips = channelBoard[chIdx].pChips;
         if (xChips > 0)
         {
-            xChips = (int)(channelBoard[chIdx].pChips -= chips);
+            xChips = channelBoard[chIdx].pChips -= chips;
             channelBoard[chIdx].textChips.text = GetBoardStringFormat(xChips);
             if (xChips <= 0)
             {
@@ -310,12 +310,12 @@ public class BoardManagerMP : MonoBehaviour
     public void CountDiceResult(int[] vals)
     {
         // Initialise to 0
-        countD1 = (ObscuredInt)0;
-        countD2 = (ObscuredInt)0;
-        countD3 = (ObscuredInt)0;
-        countD4 = (ObscuredInt)0;
-        countD5 = (ObscuredInt)0;
-        countD6 = (ObscuredInt)0;
+        countD1 = 0;
+        countD2 = 0;
+        countD3 = 0;
+        countD4 = 0;
+        countD5 = 0;
+        countD6 = 0;
 
         // Count how many values
         for (int i = 0, j = vals.Length; i < j; i++)
@@ -354,7 +354,7 @@ public class BoardManagerMP : MonoBehaviour
     public void CountPointResult(int[] vals)
     {
         // Initialise to 0
-        sumPoints = (ObscuredInt)0;
+        sumPoints = 0;
 
         // Add each dice values
         for (int i = 0, j = vals.Length; i < j; i++)
@@ -392,15 +392,15 @@ public class BoardManagerMP : MonoBehaviour
         }
 
         // Reinitialise to 0
-        allPayChips = (ObscuredInt)0;
-        profitChips = (ObscuredInt)0;
-        winChips = (ObscuredInt)0;
-        correctChips = (ObscuredInt)0;
-        wrongChips = (ObscuredInt)0;
+        allPayChips = 0;
+        profitChips = 0;
+        winChips = 0;
+        correctChips = 0;
+        wrongChips = 0;
 
-        winChipsAll = (ObscuredInt)0;
-        allPayChipsAll = (ObscuredInt)0;
-        profitChipsAll = (ObscuredInt)0;
+        winChipsAll = 0;
+        allPayChipsAll = 0;
+        profitChipsAll = 0;
 
         // Compute result
         for (int i = 0, j = channelBoard.Length; i < j; i++)
@@ -410,7 +410,7 @@ public class BoardManagerMP : MonoBehaviour
             {
                 // Local stakes are summed for every field the table bet on, even ones the local
                 // player left empty.
-                allPayChips = (ObscuredInt)(allPayChips + channelBoard[i].pChips);
+                allPayChips += channelBoard[i].pChips;
                 allPayChipsAll += channelBoard[i].pChipsAll;
 
                 ////////////////////
@@ -426,12 +426,12 @@ public class BoardManagerMP : MonoBehaviour
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
                     // winChips includes the returned stake; UpdateWinResultUI is given only
                     // winAmount, so the label shows the profit without the stake.
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 1 & 3
                 else if (channelBoard[i].id == 13 && countD1 >= 1 && countD3 >= 1)
@@ -440,12 +440,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 1 & 4
                 else if (channelBoard[i].id == 14 && countD1 >= 1 && countD4 >= 1)
@@ -454,12 +454,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 1 & 5
                 else if (channelBoard[i].id == 15 && countD1 >= 1 && countD5 >= 1)
@@ -468,12 +468,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 1 & 6
                 else if (channelBoard[i].id == 16 && countD1 >= 1 && countD6 >= 1)
@@ -482,12 +482,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 2 & 3
                 else if (channelBoard[i].id == 23 && countD2 >= 1 && countD3 >= 1)
@@ -496,12 +496,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 2 & 4
                 else if (channelBoard[i].id == 24 && countD2 >= 1 && countD4 >= 1)
@@ -510,12 +510,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 2 & 5
                 else if (channelBoard[i].id == 25 && countD2 >= 1 && countD5 >= 1)
@@ -524,12 +524,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 2 & 6
                 else if (channelBoard[i].id == 26 && countD2 >= 1 && countD6 >= 1)
@@ -538,12 +538,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All                    
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 3 & 1
                 else if (channelBoard[i].id == 31 && countD3 >= 1 && countD1 >= 1)
@@ -552,12 +552,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 3 & 4
                 else if (channelBoard[i].id == 34 && countD3 >= 1 && countD4 >= 1)
@@ -566,12 +566,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 3 & 5
                 else if (channelBoard[i].id == 35 && countD3 >= 1 && countD5 >= 1)
@@ -580,12 +580,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 3 & 6
                 else if (channelBoard[i].id == 36 && countD3 >= 1 && countD6 >= 1)
@@ -594,12 +594,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 4 & 2
                 else if (channelBoard[i].id == 42 && countD4 >= 1 && countD2 >= 1)
@@ -608,12 +608,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 4 & 3
                 else if (channelBoard[i].id == 43 && countD4 >= 1 && countD3 >= 1)
@@ -622,12 +622,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 4 & 5
                 else if (channelBoard[i].id == 45 && countD4 >= 1 && countD5 >= 1)
@@ -636,12 +636,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 4 & 6
                 else if (channelBoard[i].id == 46 && countD4 >= 1 && countD6 >= 1)
@@ -650,12 +650,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 5 & 1
                 else if (channelBoard[i].id == 51 && countD5 >= 1 && countD1 >= 1)
@@ -664,12 +664,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 5 & 3
                 else if (channelBoard[i].id == 53 && countD5 >= 1 && countD3 >= 1)
@@ -678,12 +678,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 5 & 6
                 else if (channelBoard[i].id == 56 && countD5 >= 1 && countD6 >= 1)
@@ -692,12 +692,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 6 & 1
                 else if (channelBoard[i].id == 61 && countD6 >= 1 && countD1 >= 1)
@@ -706,12 +706,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 6 & 2
                 else if (channelBoard[i].id == 62 && countD6 >= 1 && countD2 >= 1)
@@ -720,12 +720,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // 6 & 4
                 else if (channelBoard[i].id == 64 && countD6 >= 1 && countD4 >= 1)
@@ -734,12 +734,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = channelBoard[i].pChipsAll * channelBoard[i].xMultiply;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
 
                 ////////////////////
@@ -753,12 +753,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD1;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD1;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // Number 2 Won
                 else if (channelBoard[i].id == 2 && countD2 >= 1)
@@ -767,12 +767,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD2;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD2;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // Number 3 Won
                 else if (channelBoard[i].id == 3 && countD3 >= 1)
@@ -781,12 +781,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD3;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD3;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // Number 4 Won
                 else if (channelBoard[i].id == 4 && countD4 >= 1)
@@ -795,12 +795,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD4;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD4;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // Number 5 Won
                 else if (channelBoard[i].id == 5 && countD5 >= 1)
@@ -809,12 +809,12 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD5;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD5;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 // Number 6 Won
                 else if (channelBoard[i].id == 6 && countD6 >= 1)
@@ -823,26 +823,26 @@ public class BoardManagerMP : MonoBehaviour
                     channelBoard[i].isCorrect = true;
                     // Total
                     ObscuredInt winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply) * countD6;
-                    winChips = (ObscuredInt)(winChips + (channelBoard[i].pChips + winAmount));
+                    winChips += channelBoard[i].pChips + winAmount;
                     // Total All
                     ObscuredInt winAmountAll = (channelBoard[i].pChipsAll * channelBoard[i].xMultiply) * countD6;
-                    winChipsAll = (ObscuredInt)(winChipsAll + (channelBoard[i].pChipsAll + winAmountAll));
+                    winChipsAll += channelBoard[i].pChipsAll + winAmountAll;
                     // Update UI result
-                    UpdateWinResultUI((int)i, (int)winAmount, (int)winAmountAll);
+                    UpdateWinResultUI(i, winAmount, winAmountAll);
                 }
                 else
                 {
                     // Total
-                    wrongChips = (ObscuredInt)(wrongChips + channelBoard[i].pChips);
+                    wrongChips += channelBoard[i].pChips;
                     // Update UI result
-                    UpdateLoseResultUI((int)i);
+                    UpdateLoseResultUI(i);
                 }
             }
         }
 
         // Profits
-        profitChips = (ObscuredInt)(winChips - allPayChips);
-        profitChipsAll = (ObscuredInt)(winChipsAll - allPayChipsAll);
+        profitChips = winChips - allPayChips;
+        profitChipsAll = winChipsAll - allPayChipsAll;
     }
 
     /// <summary>
@@ -1053,7 +1053,7 @@ public class BoardManagerMP : MonoBehaviour
     public void AddChipsToChannelMP(int cId, int amount, int sid)
     {
         int chIdx = findChannelIndexById(cId);
-        int cpAll = (int)channelBoard[chIdx].pChipsAll;
+        int cpAll = channelBoard[chIdx].pChipsAll;
 
         // Display the chip effect
         PayChipEffect(cId, amount, sid);
@@ -1061,7 +1061,7 @@ public class BoardManagerMP : MonoBehaviour
         // Update Text
         if (cpAll <= 0)
         {
-            cpAll = (int)(channelBoard[chIdx].pChipsAll += amount);
+            cpAll = channelBoard[chIdx].pChipsAll += amount;
             // Set enable
             channelBoard[chIdx].channelObj.SetActive(true);
             // Update Text
@@ -1069,7 +1069,7 @@ public class BoardManagerMP : MonoBehaviour
         }
         else
         {
-            cpAll = (int)(channelBoard[chIdx].pChipsAll += amount);
+            cpAll = channelBoard[chIdx].pChipsAll += amount;
             // Update Text
             channelBoard[chIdx].textChipsAll.text = GetBoardStringFormat(cpAll);
         }
@@ -1082,10 +1082,10 @@ public class BoardManagerMP : MonoBehaviour
     public void RemoveChipsFromChannelMP(int cid, int chips)
     {
         int chIdx = findChannelIndexById(cid);
-        int xChips = (int)channelBoard[chIdx].pChipsAll;
+        int xChips = channelBoard[chIdx].pChipsAll;
         if (xChips > 0)
         {
-            xChips = (int)(channelBoard[chIdx].pChipsAll -= chips);
+            xChips = channelBoard[chIdx].pChipsAll -= chips;
             channelBoard[chIdx].textChipsAll.text = GetBoardStringFormat(xChips);
             if (xChips <= 0)
             {
@@ -1121,12 +1121,12 @@ public class BoardManagerMP : MonoBehaviour
         channelBoard[cid].textChips.color = Color.red;
 
         // Local
-        channelBoard[cid].textChips.text = "-" + GetBoardStringFormat((int)channelBoard[cid].pChips);
+        channelBoard[cid].textChips.text = "-" + GetBoardStringFormat(channelBoard[cid].pChips);
 
         // Show red
         channelBoard[cid].textChipsAll.color = Color.red;
 
         // Global
-        channelBoard[cid].textChipsAll.text = "-" + GetBoardStringFormat((int)channelBoard[cid].pChipsAll);
+        channelBoard[cid].textChipsAll.text = "-" + GetBoardStringFormat(channelBoard[cid].pChipsAll);
     }
 }
