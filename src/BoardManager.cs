@@ -277,238 +277,238 @@ public class BoardManager : MonoBehaviour
 				// the stake back. For example, 100 at x5 adds 600 to winChips and shows "+500".
 				if(channelBoard[i].id == 12 && (countD1 >= 1 && countD2 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-					int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+					int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 23 && (countD2 >= 1 && countD3 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 45 && (countD4 >= 1 && countD5 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 56 && (countD5 >= 1 && countD6 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 14 && (countD1 >= 1 && countD4 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 25 && (countD2 >= 1 && countD5 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 
 				}
 				else if(channelBoard[i].id == 36 && (countD3 >= 1 && countD6 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 13 && (countD1 >= 1 && countD3 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 31 && (countD3 >= 1 && countD1 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 46 && (countD4 >= 1 && countD6 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 64 && (countD6 >= 1 && countD4 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 15 && (countD1 >= 1 && countD5 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 24 && (countD2 >= 1 && countD4 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 26 && (countD2 >= 1 && countD6 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 35 && (countD3 >= 1 && countD5 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 42 && (countD4 >= 1 && countD2 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 51 && (countD5 >= 1 && countD1 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 53 && (countD5 >= 1 && countD3 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 62 && (countD6 >= 1 && countD2 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 16 && (countD1 >= 1 && countD6 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 34 && (countD3 >= 1 && countD4 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 43 && (countD4 >= 1 && countD3 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 61 && (countD6 >= 1 && countD1 >= 1) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = channelBoard[i].pChips * channelBoard[i].xMultiply;
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = channelBoard[i].pChips * channelBoard[i].xMultiply;
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 1 && (countD1 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD1);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD1);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 2 && (countD2 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD2);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD2);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 3 && (countD3 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD3);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD3);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 4 && (countD4 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD4);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD4);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 				}
 				else if(channelBoard[i].id == 5 && (countD5 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD5);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD5);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
 				else if(channelBoard[i].id == 6 && (countD6 >= 1 ) ) {
                     channelBoard[i].isCorrect = true;
-                    int benz = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD6);
-					winChips += (channelBoard[i].pChips + benz);
-					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(benz);
+                    int winAmount = (channelBoard[i].pChips * channelBoard[i].xMultiply * countD6);
+					winChips += (channelBoard[i].pChips + winAmount);
+					channelBoard[i].textChips.text = "+"+GetBoardStringFormat(winAmount);
 					channelBoard[i].textChips.color = Color.green;
 
 				}
