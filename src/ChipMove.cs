@@ -20,9 +20,9 @@ public class ChipMove : MonoBehaviour {
 	/// Stores a destination, not a direction; movement starts only after this call, so a chip
 	/// spawned without it stays still.
 	/// </summary>
-	public void SetImageAndDirection(Sprite imgChipMove, Vector2 direction) {
+	public void SetImageAndDirection(Sprite imgChipMove, Vector2 destination) {
 		this.GetComponent<SpriteRenderer>().sprite = imgChipMove;
-		_destination = direction;
+		_destination = destination;
 		isReady = true;
 	}
 
