@@ -35,10 +35,10 @@ public class BoardManager : MonoBehaviour
     /// These copy the DataManager thresholds when the component is created, so later changes to
     /// those statics are not seen here. CalculateResult reads DataManager directly instead.
     /// </summary>
-    private int maxLowPoint = (int)DataManager.maxLowPoints;
-    private int minHighPoint = (int)DataManager.minHighPoints;
+    private int maxLowPoint = DataManager.maxLowPoints;
+    private int minHighPoint = DataManager.minHighPoints;
     private int hiloPoint = 11;
-    private int cutTos3Out2 = (int)DataManager.cutTos3Out2;
+    private int cutTos3Out2 = DataManager.cutTos3Out2;
 
 
     #region Public Variable
@@ -248,10 +248,10 @@ public class BoardManager : MonoBehaviour
         // Low is tested before high, and 11 falls between maxLowPoints (10) and minHighPoints
         // (12), so with those values a sum of 11 reaches only the hilo branch. If neither range
         // nor 11 matches, resultText keeps the last roll's value.
-        if (sumPoints <= (int)DataManager.maxLowPoints) {
+        if (sumPoints <= DataManager.maxLowPoints) {
            resultText = DataManager.textLow;
         }
-        else if (sumPoints >= (int)DataManager.minHighPoints) {
+        else if (sumPoints >= DataManager.minHighPoints) {
             resultText = DataManager.textHigh;
         }
         else if (sumPoints == 11) {

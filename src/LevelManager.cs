@@ -17,14 +17,14 @@ public class LevelManager
 
     public static long GetNextLevelExp(int lv)
     {
-        float _lv = (float)lv - 1f;
+        float _lv = lv - 1f;
         // When lv is 2, this is 150.
         return (long)(100f * Mathf.Pow(1.5f, _lv));
     }
 
     public static long GetLastLevelExp(int lv)
     {
-        float _lv = (float)lv - 2f;
+        float _lv = lv - 2f;
         return (long)(100f * Mathf.Pow(1.5f, _lv));
     }
 

@@ -361,9 +361,7 @@ public class PlayerManagerMP : MonoBehaviour
     public void UpdatePlayerChip(int sid, long chips)
     {
         int idx = FindPlayerSlotIndexById(sid);
-        // The value is wrapped in ObscuredLong before formatting.
-        ObscuredLong cPChips = chips;
-        players[idx].txtPChips.text = cPChips.ToString("N0");
+        players[idx].txtPChips.text = chips.ToString("N0");
     }
 
     public void UpdateImageAvatar(int sid, Sprite spImage)
